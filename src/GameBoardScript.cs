@@ -237,12 +237,15 @@ public class GameBoardScript : MonoBehaviour {
             levelStateSave += levelState[i];
         }
 
-        PlayerPrefs.SetString("LevelState"+ gameSize, levelStateSave);
         PlayerPrefs.SetInt("tileRotationCounter", gc.tileRotationCounter);
 
-        // Once the board is solved, LevelCompleted has already reset the stored timer to 0. Saving
-        // here would write the finished time back.
-        if (!gc.gameSolved) PlayerPrefs.SetFloat("LevelTimer" + gameSize, ts.timeMs);
+        // Once the board is solved, LevelCompleted has already cleared the stored board and reset
+        // the stored timer to 0. Saving here would write the finished board and time back.
+        if (!gc.gameSolved)
+        {
+            PlayerPrefs.SetString("LevelState" + gameSize, levelStateSave);
+            PlayerPrefs.SetFloat("LevelTimer" + gameSize, ts.timeMs);
+        }
     }
     public bool loadLevelState(int gameSize)
     {
