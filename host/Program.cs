@@ -107,7 +107,7 @@ public static class Host
     }
 
     // The tiles of the newest board, row by row; an old board may still be fading out.
-    static GameObject[] Tiles(out int width)
+    public static GameObject[] Tiles(out int width)
     {
         GameObject board = GameObject.FindGameObjectsWithTag("GameBoard").LastOrDefault();
         width = board == null ? 0 : board.GetComponent<GameBoardScript>().gameWidth;

@@ -37,8 +37,7 @@ public class JobTests
     static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
     static GameController Game => Find<GameController>("GameController");
     static GameBoardScript Board => GameObject.FindGameObjectsWithTag("GameBoard").Last().GetComponent<GameBoardScript>();
-    static GameTileScript[] Tiles => GameObject.FindGameObjectsWithTag("GameTile").Where(tile => tile.transform.parent == Board.transform)
-        .Select(tile => tile.GetComponent<GameTileScript>()).ToArray();
+    static GameTileScript[] Tiles => Host.Tiles(out _).Select(tile => tile.GetComponent<GameTileScript>()).ToArray();
     static string Layout => string.Concat(Tiles.SelectMany(tile => tile.connectors).Select(open => open ? '1' : '0'));
     static string TapOf(GameTileScript tile) => "tap " + tile.tileIndex % Game.gameWidth + " " + tile.tileIndex / Game.gameWidth;
 
