@@ -48,9 +48,10 @@ namespace UnityEngine
         {
             t = Math.Clamp(t, 0f, 1f);
             float lengthA = MathF.Sqrt(a.x * a.x + a.y * a.y + a.z * a.z), lengthB = MathF.Sqrt(b.x * b.x + b.y * b.y + b.z * b.z);
-            float angle = MathF.Acos(Math.Clamp((a.x * b.x + a.y * b.y + a.z * b.z) / (lengthA * lengthB), -1f, 1f));
-            if (lengthA == 0 || lengthB == 0 || !(MathF.Sin(angle) > 1e-5f)) return Lerp(a, b, t);
-            Vector3 direction = (a * (MathF.Sin((1 - t) * angle) / lengthA) + b * (MathF.Sin(t * angle) / lengthB)) * (1 / MathF.Sin(angle));
+            if (lengthA == 0 || lengthB == 0) return Lerp(a, b, t);
+            float angle = MathF.Acos(Math.Clamp((a.x * b.x + a.y * b.y + a.z * b.z) / (lengthA * lengthB), -1f, 1f)), sin = MathF.Sin(angle);
+            if (sin < 1e-5f) return Lerp(a, b, t);
+            Vector3 direction = (a * (MathF.Sin((1 - t) * angle) / lengthA) + b * (MathF.Sin(t * angle) / lengthB)) * (1 / sin);
             return direction * (lengthA + (lengthB - lengthA) * t);
         }
 
