@@ -106,7 +106,7 @@ public class GameTileScript : MonoBehaviour {
 
         // This runs only after a player turn animates; the instant turns at Start never trigger a
         // solve.
-        if (gb.IsGameSolved()) //Check if the game is solved after a progress of flipping the tile, When solved, This is disabled for parital loading
+        if (!gc.gameSolved && gb.IsGameSolved()) //Check if the game is solved after a progress of flipping the tile, When solved, This is disabled for parital loading
         {
             gc.gameSolved = true;
             gc.LevelCompleted();

@@ -42,8 +42,9 @@ public class JobTests
     static string TapOf(GameTileScript tile) => "tap " + tile.tileIndex % Game.gameWidth + " " + tile.tileIndex / Game.gameWidth;
 
     // The taps that bring every tile back to its solved turn; a straight tile needs only a half turn.
-    static string[] SolvingTaps() => Tiles.SelectMany(tile => Enumerable.Repeat(TapOf(tile),
+    static GameTileScript[] SolvingTurns() => Tiles.SelectMany(tile => Enumerable.Repeat(tile,
         tile.tileType == 2 || tile.tileType == 5 ? 0 : (8 - tile.shuffleRotation - tile.partialGameRotation) % (tile.tileType == 3 ? 2 : 4))).ToArray();
+    static string[] SolvingTaps() => SolvingTurns().Select(TapOf).ToArray();
 
     string SolveSmallBoard()
     {
@@ -232,6 +233,12 @@ public class JobTests
         Play("esc", "click Play");
         Assert.All(Tiles, tile => Assert.Equal(0, tile.partialGameRotation));
         Assert.InRange(Find<TimeScript>("Timer").timeMs, 0, 110);
+        // The last two taps come within one turn's animation: the level is completed once.
+        GameTileScript[] turns = SolvingTurns();
+        Play(turns.SkipLast(2).Select(TapOf).ToArray());
+        foreach (GameTileScript tile in turns.TakeLast(2)) tile.gameObject.SendMessage("OnMouseDown");
+        Play("wait 1");
+        Assert.Equal(3, PlayerPrefs.GetInt("Level0", 0));
     }
 
     [Fact]
