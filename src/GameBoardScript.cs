@@ -49,7 +49,7 @@ public class GameBoardScript : MonoBehaviour {
         //Decide gameBoard color
         if (gc.optCustomColors) //load custom colors
         {
-            tileColor = new Color(PlayerPrefs.GetFloat("optFGr", 0.0f), PlayerPrefs.GetFloat("optFGg", 0.0f), PlayerPrefs.GetFloat("optFGb", 0.0f));
+            tileColor = new Color(PlayerPrefs.GetFloat("optFGr", 1.0f), PlayerPrefs.GetFloat("optFGg", 1.0f), PlayerPrefs.GetFloat("optFGb", 1.0f));
         }
         else//load default color
         {

@@ -93,7 +93,7 @@ public class GameController : MonoBehaviour {
         if (optCustomColors)
         {
             bgPanel.GetComponent<SpriteRenderer>().color = new Color(PlayerPrefs.GetFloat("optBGr", 0.0f), PlayerPrefs.GetFloat("optBGg", 0.0f), PlayerPrefs.GetFloat("optBGb", 0.0f));
-            levelText.color = new Color(PlayerPrefs.GetFloat("optFGr", 0.0f), PlayerPrefs.GetFloat("optFGg", 0.0f), PlayerPrefs.GetFloat("optFGb", 0.0f));
+            levelText.color = new Color(PlayerPrefs.GetFloat("optFGr", 1.0f), PlayerPrefs.GetFloat("optFGg", 1.0f), PlayerPrefs.GetFloat("optFGb", 1.0f));
         }
         // This runs after the custom colours, so the power saver's black background overrides a
         // custom one.

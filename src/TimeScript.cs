@@ -17,8 +17,8 @@ public class TimeScript : MonoBehaviour
 
         if (gc.optCustomColors)
         {
-            // Custom colours are read as separate r, g, b floats with black as the default.
-            GetComponent<Text>().color = new Color(PlayerPrefs.GetFloat("optFGr", 0), PlayerPrefs.GetFloat("optFGg", 0), PlayerPrefs.GetFloat("optFGb", 0));
+            // Custom colours are read as separate r, g, b floats with the picker's white as the default.
+            GetComponent<Text>().color = new Color(PlayerPrefs.GetFloat("optFGr", 1), PlayerPrefs.GetFloat("optFGg", 1), PlayerPrefs.GetFloat("optFGb", 1));
         }
     }
 
