@@ -204,7 +204,7 @@ public class GameBoardScript : MonoBehaviour {
     public IEnumerator changeGameboardAlpha(float newAlpha, float faseDuration, bool destroyWhenDone)
     {
         float ElapsedTime = 0.0f;
-        float TotalTime = 1.0f;
+        float TotalTime = faseDuration;
         //First: get colors from the SpriteRenderer
         Color startColor = tileColor;
 
