@@ -89,39 +89,39 @@ public class GameBoardScript : MonoBehaviour {
                 int initialRotation = Random.Range(0, 4);
                 // The upper bound is exclusive, so this is a mask from 4 to 14 before edges and
                 // neighbours are applied.
-                int tempCase = Random.Range(4, 15);
+                int connectorMask = Random.Range(4, 15);
 
                 //Handle how the exterior border and interior borders mathces connectors
-                bool[] tempCase2 = new bool[4];
+                bool[] connectors = new bool[4];
                 // Bit i becomes connectors[i]; the order is 0 up, 1 right, 2 down, 3 left.
                 for (int i = 0; i < 4; i++)
                 {
-                    tempCase2[i] = ((tempCase & (1 << i)) == 0) ? false : true;
+                    connectors[i] = ((connectorMask & (1 << i)) == 0) ? false : true;
                 }
 
                 //For Border Tiles match the specific connectors to false
-                tempCase2[3] = (x == 0) ? false : tempCase2[3];
+                connectors[3] = (x == 0) ? false : connectors[3];
                 // These edge rules close any connector that would point off the board.
-                tempCase2[1] = (x == gameWidth - 1) ? false : tempCase2[1];
-                tempCase2[0] = (y == 0) ? false : tempCase2[0];
-                tempCase2[2] = (y == gameHeight - 1) ? false : tempCase2[2];
+                connectors[1] = (x == gameWidth - 1) ? false : connectors[1];
+                connectors[0] = (y == 0) ? false : connectors[0];
+                connectors[2] = (y == gameHeight - 1) ? false : connectors[2];
 
                 //For Interior Tiles where Tile x=0 to x=width, match the connectors to it's neighbors
-                tempCase2[3] = (x > 0) ? tile[x - 1, y].GetComponent<GameTileScript>().connectors[1] : tempCase2[3];
+                connectors[3] = (x > 0) ? tile[x - 1, y].GetComponent<GameTileScript>().connectors[1] : connectors[3];
                 // Up, like left on the line above, is copied from a tile the row-major loop has
                 // already built, so every shared edge agrees in the solved layout.
-                tempCase2[0] = (y > 0) ? tile[x, y - 1].GetComponent<GameTileScript>().connectors[2] : tempCase2[0];
+                connectors[0] = (y > 0) ? tile[x, y - 1].GetComponent<GameTileScript>().connectors[2] : connectors[0];
 
                 //Converting all boolean values into int bits so it can be use for indexing "connectors boolean array"
-                tempCase = 0;
+                connectorMask = 0;
                 for (int i = 0; i < 4; i++)
                 {
-                    if (tempCase2[i]) tempCase += 1 << i;
+                    if (connectors[i]) connectorMask += 1 << i;
                 }
 
-                //Converting index "tempCase" back to  "initial tileType and tileRotation"
-                tileType = tileSetArray[tempCase, 0];
-                initialRotation = tileSetArray[tempCase, 1];
+                //Converting index "connectorMask" back to  "initial tileType and tileRotation"
+                tileType = tileSetArray[connectorMask, 0];
+                initialRotation = tileSetArray[connectorMask, 1];
 
                 //Actual creation of Each Tile and setting Tiles current properties based on "tileSetArray"
                 tile[x, y] = Instantiate(tilePrefab);
@@ -147,7 +147,7 @@ public class GameBoardScript : MonoBehaviour {
                     tile[x, y].GetComponent<GameTileScript>().partialGameRotation = 0;
                     levelState[y * gameWidth + x] = 0;
                 }
-                tile[x, y].GetComponent<GameTileScript>().connectors = tempCase2;
+                tile[x, y].GetComponent<GameTileScript>().connectors = connectors;
                 tile[x, y].GetComponent<GameTileScript>().tileIndex = y * gameWidth + x;
                 tile[x, y].tag = "GameTile";
                 tile[x, y].name = "GameTile Y" + y + " X" + x;
