@@ -201,10 +201,10 @@ public class GameBoardScript : MonoBehaviour {
     /// Only tileColor changes here. Every GameTileScript copies it each frame, so the tiles follow
     /// the fade. Destroying the board also removes its tiles.
     /// </summary>
-    public IEnumerator changeGameboardAlpha(float newAlpha, float faseDuration, bool destroyWhenDone)
+    public IEnumerator changeGameboardAlpha(float newAlpha, float fadeDuration, bool destroyWhenDone)
     {
         float ElapsedTime = 0.0f;
-        float TotalTime = faseDuration;
+        float TotalTime = fadeDuration;
         //First: get colors from the SpriteRenderer
         Color startColor = tileColor;
 
