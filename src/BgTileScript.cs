@@ -8,8 +8,7 @@ public class BgTileScript : MonoBehaviour
         float ElapsedTime = 0.0f;
 
         //Setup start color locally
-        Color startColor = new Color(1f, 1f, 1f, 0.58f);
-        startColor = GetComponent<SpriteRenderer>().color;
+        Color startColor = GetComponent<SpriteRenderer>().color;
 
         // If TotalTime is zero or less the loop never runs and the colour stays as it is.
         // Color.Lerp clamps, so the last step lands exactly on endColor.

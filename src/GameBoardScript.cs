@@ -249,9 +249,7 @@ public class GameBoardScript : MonoBehaviour {
     }
     public bool loadLevelState(int gameSize)
     {
-        string savedLevelState = string.Empty;
-
-        savedLevelState = PlayerPrefs.GetString("LevelState"+gameSize, string.Empty);
+        string savedLevelState = PlayerPrefs.GetString("LevelState"+gameSize, string.Empty);
         ts.timeMs = PlayerPrefs.GetFloat("LevelTimer" + gameSize, 0);
 
         // An empty key or a save from another size fails this check, and the board then starts
