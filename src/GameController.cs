@@ -179,7 +179,7 @@ public class GameController : MonoBehaviour {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             // Saves rotations and the timer before leaving the scene.
-            gs = gameBoard.gameObject.GetComponent<GameBoardScript>();
+            gs = gameBoard.GetComponent<GameBoardScript>();
             gs.saveLevelState(gameSize);
             SceneManager.LoadScene("Menu");            
         }

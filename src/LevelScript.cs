@@ -37,7 +37,7 @@ public class LevelScript : MonoBehaviour
     {
         // The clone copies this object, including this script, and is destroyed when the loop
         // ends; it exists only to fade out and grow.
-        GameObject levClone = Instantiate(this.transform.gameObject, this.transform.parent);
+        GameObject levClone = Instantiate(this.gameObject, this.transform.parent);
 
         levClone.GetComponent<Text>().color = new Color(1f, 1f, 1f, 0f);
 

@@ -76,7 +76,6 @@ namespace UnityEngine
         internal bool active = true, persistent;
         internal List<Component> components = new List<Component>();
         public Transform transform { get; private set; }
-        public GameObject gameObject => this;
 
         public GameObject(string name, params Type[] components)
         {
