@@ -119,8 +119,8 @@ public class GameController : MonoBehaviour {
     {
 
         //Destroy the current gameboards when spawning new ones;
-        GameObject[] graphicalTiles = GameObject.FindGameObjectsWithTag("GameBoard");
-        foreach (var item in graphicalTiles)
+        GameObject[] gameBoards = GameObject.FindGameObjectsWithTag("GameBoard");
+        foreach (var item in gameBoards)
         {
             StartCoroutine(item.GetComponent<GameBoardScript>().changeGameboardAlpha(0.0f, 1.0f,true));
         }
